@@ -6,7 +6,6 @@ using XUtils.Others;
 using XUtils.XPlatform;
 using Utils;
 using XUtils.Resources;
-using XUtils.Converts;
 
 /// <summary>MainPage</summary>
 public partial class MainPage

@@ -8,7 +8,7 @@ using XUtils.Extensions;
 using XUtils.Others;
 using static AppThis.Global.GlobalCommun;
 using static AppThis.Global.GlobalSetup;
-using static AppThis.Global.GlobalSetup.Data;
+using AppThis.Global;
 using static Utils.UtilsTaskIntro;
 
 namespace PicVidAskAns;
@@ -85,7 +85,7 @@ public partial class PageGame : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();  
-        lInfoEnd.Text = GlobalSetup.Data.AppLang == EnLangs.CZE ? "Konce" : "End";
+        lInfoEnd.Text = GlobalSetup.Data.AppLang == TextToSpeech.EnLangType.CZ ? "Konce" : "End";
         ExtDeviceAction(AppThis.Global.GlobalCommun.EnAction.Set, 4, 4, 4);
         AppThis.Global.GlobalCommun.OnTlacitko = OnTlacitko;
         // The counters are reset each time the page appears, and the task data is loaded again

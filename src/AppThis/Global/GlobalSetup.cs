@@ -16,7 +16,7 @@ internal class GlobalSetupData
     public bool SpeakTaskControl { get; set; } = true; //Ano / ne 
 
     //Velikost textů - main
-    public uint FontButtonsAnswers { get; set; } = 70;
+    public int FontButtonsAnswers { get; set; } = 70;
 
     /// <summary>
     /// Stored in preferences as one string through UrlsAsString.
@@ -54,8 +54,8 @@ internal class GlobalSetup
             Data.SpeakTaskInfo = Preferences.Default.Get("SpeakTaskInfo", true);
             Data.SpeakTaskControl = Preferences.Default.Get("SpeakTaskControl", true);
 
-            // 70u keeps the uint overload, matching the type that Save writes.
-            Data.FontButtonsAnswers = Preferences.Default.Get("FontButtonsAnswers", 70u);
+            // Stored as int, a type that Preferences accept, matching the type that Save writes.
+            Data.FontButtonsAnswers = Preferences.Default.Get("FontButtonsAnswers", 70);
 
             Data.AppDataUrls.UrlsAsString = Preferences.Default.Get("AppDataUrls", string.Empty);
 

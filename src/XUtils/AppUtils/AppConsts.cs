@@ -6,7 +6,7 @@ namespace XUtils.AppUtils
     {
         public enum EnAppInitState
         {
-            First,
+            Init,
             Intro,
             Run,
         }
@@ -14,7 +14,7 @@ namespace XUtils.AppUtils
         /// <summary>
         /// Shared static state; every reader and writer sees the same value.
         /// </summary>
-        public static EnAppInitState AppInitState = EnAppInitState.First;
+        public static EnAppInitState AppInitState = EnAppInitState.Init;
         public enum EnState
         {
             None,

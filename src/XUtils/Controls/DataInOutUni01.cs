@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using Microsoft.Maui.Graphics;
 
 using XUtils.Attributes;
+using XUtils.Extensions;
 
 namespace XUtils.Controls
 {

@@ -1,0 +1,9 @@
+namespace PicVidAskAns;
+
+public partial class AppShell : Shell
+{
+	public AppShell()
+	{
+		InitializeComponent();
+	}
+}
