@@ -5,7 +5,8 @@ namespace PicVidAskAns.Tests;
 /// <summary>Task packages made for the tests: folders and .zip packages in a device's tasks folder.</summary>
 static class TestData
 {
-    public const string Tasks = "Android/data/com.vzorsoft.picvidaskans/files/Documents/tasks";
+    public const string Documents = "Android/data/com.vzorsoft.picvidaskans/files/Documents";
+    public const string Tasks = Documents + "/tasks";
 
     // A 1x1 PNG picture.
     static readonly byte[] picture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNoaGgAAAMEAYFL09IQAAAAAElFTkSuQmCC");
@@ -26,6 +27,10 @@ static class TestData
         #ASK Kdo mňouká?
         #ANS *Kočka;Ano, kočka mňouká.
         #ANS Pes;Ne, pes štěká.
+
+        #HEADER Film
+        #VIDEO film.mp4
+        #TEXT Podívej se na film.
         #HEADER Konec
         #PRMS NoShowResult
         #TEXT Konec úlohy.
