@@ -269,11 +269,11 @@ public partial class PageGame : ContentPage
         // question is read.
         Thread.Sleep(200);
         // The external device takes three slots; each slot holds the 1-based number of an answer
-        // shown, zero for an empty slot. With two answers the bytes are 1, 2, 0. A step with more
-        // than three answers would index past this array.
+        // shown, zero for an empty slot. With two answers the bytes are 1, 2, 0. A fourth answer has
+        // no button on the device, so it gets no slot.
         byte[] askAnsBytes = new byte[3];
         Array.Clear(askAnsBytes);
-        for (int xa = 0; xa < askAns.answers.Count; xa++)
+        for (int xa = 0; xa < Math.Min(askAns.answers.Count, askAnsBytes.Length); xa++)
         {
             askAnsBytes[xa] = (byte)(xa + 1);
         }

@@ -176,11 +176,11 @@ sealed class Phone
     static string ColorName(Color? color) =>
         color == null ? "none" : typeof(Colors).GetFields().FirstOrDefault(f => color.Equals(f.GetValue(null)))?.Name ?? color.ToArgbHex();
 
-    /// <summary>Prints the page on top: its title, then each visible element that shows something.</summary>
-    public void Print()
+    /// <summary>The page on top as printed: its title, then each visible element that shows something.</summary>
+    public string Screen()
     {
         var page = Top;
-        Console.WriteLine($"== {page.GetType().Name}: {page.Title}");
+        var screen = new System.Text.StringBuilder($"== {page.GetType().Name}: {page.Title}\n");
         foreach (var element in Visible(page))
         {
             var name = Name(page, element) ?? "-";
@@ -197,8 +197,9 @@ sealed class Phone
                 _ => null,
             };
             if (shown == null || (element is Label && string.IsNullOrEmpty(Text(element)) && name == "-")) continue;
-            Console.WriteLine($"  {name}: {shown}");
+            screen.Append($"  {name}: {shown}\n");
         }
+        return screen.ToString();
     }
 }
 

@@ -98,9 +98,25 @@ sealed class AppFileSystem(string appFolder) : IFileSystem
     public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(File.Exists(Path.Combine(AppContext.BaseDirectory, filename)));
 }
 
-/// <summary>Speaks by printing "[speech] TEXT [LOCALE]"; the speaking ends at once.</summary>
+/// <summary>
+/// Speaks by printing "[speech] TEXT [LOCALE]". The speaking lasts until the host has shown the
+/// screen that goes with it (Finish), or until it is cancelled.
+/// </summary>
 sealed class PrintedSpeech : ITextToSpeech
 {
+    static readonly List<TaskCompletionSource> speaking = [];
+
+    public static bool IsSpeaking => speaking.Count > 0;
+
+    /// <summary>Ends all speaking; false when nothing was being said.</summary>
+    public static bool Finish()
+    {
+        var ended = speaking.ToList();
+        speaking.Clear();
+        ended.ForEach(speech => speech.TrySetResult());
+        return ended.Count > 0;
+    }
+
     public Task<IEnumerable<Locale>> GetLocalesAsync() =>
         Task.FromResult<IEnumerable<Locale>>([Locale("cs", "CZ", "čeština (Česko)"), Locale("en", "US", "English (United States)")]);
 
@@ -112,7 +128,14 @@ sealed class PrintedSpeech : ITextToSpeech
     {
         cancelToken.ThrowIfCancellationRequested();
         Console.WriteLine($"[speech] {text} [{options?.Locale?.Id ?? "default"}]");
-        return Task.CompletedTask;
+        var speech = new TaskCompletionSource();
+        speaking.Add(speech);
+        cancelToken.Register(() =>
+        {
+            speaking.Remove(speech);
+            speech.TrySetCanceled(cancelToken);
+        });
+        return speech.Task;
     }
 }
 

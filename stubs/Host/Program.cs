@@ -28,17 +28,30 @@ var phone = new Phone();
 var quiet = TimeSpan.FromSeconds(10);
 try
 {
+    // The page is printed while the phone speaks; when the app goes on after the speaking, again.
+    void Show()
+    {
+        ui.RunUntilIdle(quiet);
+        var shown = phone.Screen();
+        Console.Write(shown);
+        while (PrintedSpeech.Finish())
+        {
+            ui.RunUntilIdle(quiet);
+            var screen = phone.Screen();
+            if (screen != shown) Console.Write(screen);
+            shown = screen;
+        }
+    }
+
     phone.Start();
-    ui.RunUntilIdle(quiet);
-    phone.Print();
+    Show();
     string? line;
     while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
     {
         if (string.IsNullOrWhiteSpace(line)) continue;
         Console.WriteLine("> " + line.Trim());
         phone.Command(line.Trim());
-        ui.RunUntilIdle(quiet);
-        phone.Print();
+        Show();
     }
 }
 catch (Exception ex)

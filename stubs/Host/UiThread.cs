@@ -52,8 +52,8 @@ sealed class UiThread : SynchronizationContext
     }
 
     /// <summary>
-    /// Runs the queued work until the queue is empty and no async work of the app is running,
-    /// or until nothing has happened for the time given.
+    /// Runs the queued work until the queue is empty and no async work of the app is running (or
+    /// it waits for the phone's speech to end), or until nothing has happened for the time given.
     /// </summary>
     public void RunUntilIdle(TimeSpan quiet)
     {
@@ -64,7 +64,7 @@ sealed class UiThread : SynchronizationContext
             {
                 while (queue.Count == 0)
                 {
-                    if (Volatile.Read(ref running) <= 0 || !Monitor.Wait(queue, quiet)) return;
+                    if (Volatile.Read(ref running) <= 0 || PrintedSpeech.IsSpeaking || !Monitor.Wait(queue, quiet)) return;
                 }
                 item = queue.Dequeue();
             }

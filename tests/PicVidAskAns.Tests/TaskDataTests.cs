@@ -37,6 +37,39 @@ public class TaskDataTests
     }
 
     [Fact]
+    public void LoadDataSkipsBadAreasAndTakesTheLatestValues()
+    {
+        var device = TestData.NewDevice();
+        TestData.Folder(device, "Pravidla", taskMain: """
+            #NAME Pravidla
+            #TYPE CVIK test
+            #HEADER Krok
+            #TEXT První text
+            #TEXT Druhý text
+            #AREA 10,10;bez rohu
+            #AREA 0,0-100,25;Horní pruh
+            #PRMS neznámé NoShowResult
+            #ASK Jedna?
+            #ANS *Ano
+            #ASK Dvě?
+            #ANS Ne;ne;navíc
+            #ANS *Možná;možná
+            """);
+        GlobalStatic.dirAppDataBase = Path.Combine(device, TestData.Documents);
+
+        TaskMain.LoadData("Pravidla");
+
+        var step = TaskMain.task!.picsVids.Single();
+        Assert.Equal(ItemTask.EnTaskPrms.None, TaskMain.task.prms);
+        Assert.Equal("Druhý text", step.text);
+        Assert.Equal("Horní pruh", step.areas.Single().text);
+        Assert.Equal(ItemPicVid.EnPicVidPrms.NoShowResult, step.prms);
+        Assert.Equal(["Jedna?", "Dvě?"], step.askAns.Select(ask => ask.ask));
+        Assert.Equal([(true, "Ano", (string?)null)], step.askAns[0].answers.Select(ans => (ans.correct, ans.text, ans.speech)));
+        Assert.Equal([(false, "Ne", "ne"), (true, "Možná", "možná")], step.askAns[1].answers.Select(ans => (ans.correct, ans.text, ans.speech)));
+    }
+
+    [Fact]
     public void LoadListsTheTasksWithAnIntroAndFiltersByLanguage()
     {
         var device = TestData.NewDevice();
