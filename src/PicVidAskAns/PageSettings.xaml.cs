@@ -4,6 +4,7 @@ using AppThis.Global;
 using Utils;
 using XUtils.Controls;
 using XUtils.Others;
+using XUtils.Setup;
 
 /// <summary>PageSettings</summary>
 public partial class PageSettings : ContentPage
@@ -14,6 +15,7 @@ public partial class PageSettings : ContentPage
         this.InitializeComponent();
 
         InfoBlockUni.ShowInfoBlock(false, this.slMain, GlobalConsts.infoBlockApp, GlobalConsts.infoBlockAuthors);
+        BindableLayout.SetItemsSource(this.slUrls, GlobalSetup.Data.AppDataUrls.Urls);
     }
 
     /// <summary>PageSettings - OnAppearing (also after the language list closes)</summary>
@@ -76,6 +78,78 @@ public partial class PageSettings : ContentPage
 
                     // The main page loads the tasks again under the new language filter.
                     UtilsTaskIntro.Clear();
+                }
+            },
+        };
+
+        await this.Navigation.PushModalAsync(new CtrlInCPSelectItem());
+    }
+
+    /// <summary>PageSettings - OnClicked: a new download address (enabled).</summary>
+    private void UrlAddOnClicked(object sender, EventArgs e)
+    {
+        GlobalSetup.Data.AppDataUrls.Add(true, this.eUrlName.Text, this.eUrl.Text);
+        this.eUrlName.Text = this.eUrl.Text = string.Empty;
+    }
+
+    /// <summary>PageSettings - OnClicked: the address of the button's row is removed.</summary>
+    private void UrlRemoveOnClicked(object sender, EventArgs e)
+    {
+        GlobalSetup.Data.AppDataUrls.Remove((SetupUrlItem)((Button)sender).BindingContext);
+    }
+
+    /// <summary>
+    /// PageSettings - OnClicked: the task packages listed in list.txt of each enabled address are
+    /// offered in CtrlInCPSelectItem, and the one chosen is downloaded into the tasks folder.
+    /// </summary>
+    private async void DownloadOnClicked(object sender, EventArgs e)
+    {
+        string dirTemp  = Path.Combine(GlobalStatic.dirAppDataBase, GlobalConsts.subDirTemp);
+        string dirTasks = Path.Combine(GlobalStatic.dirAppDataBase, GlobalConsts.subDirTasks);
+        // A task that was played deletes the temp folder when it is closed.
+        Directory.CreateDirectory(dirTemp);
+
+        List<DataShowItemUni01> packages = [];
+        foreach (SetupUrlItem url in GlobalSetup.Data.AppDataUrls.Urls.Where(item => item.Enable).ToList())
+        {
+            if (!DataFromWeb.DownLoadFileFromWWW(url.Url, "list.txt", dirTemp, "list.txt"))
+            {
+                await this.DisplayAlert("!!! Chyba stahování !!!", "Seznam úloh se nepodařilo stáhnout: " + url.Url, "OK");
+                continue;
+            }
+
+            foreach (string fileName in File.ReadAllLines(Path.Combine(dirTemp, "list.txt")).Where(line => !string.IsNullOrWhiteSpace(line)))
+            {
+                // Only the app language's packages when AppLangOnlyData; the others give null.
+                string? niceText = UtilsFiles01.FileNameToNiceText(fileName.Trim(), GlobalSetup.Data.AppLangOnlyData ? GlobalSetup.Data.AppLang.ToString() : null);
+                if (niceText != null)
+                {
+                    packages.Add(new DataShowItemUni01 { Name = niceText, Description = url.Name, Value = (url.Url, fileName.Trim()) });
+                }
+            }
+        }
+
+        if (packages.Count == 0)
+        {
+            return;
+        }
+
+        CtrlInCPSelectItem.dataInOut = new DataInOutUni01
+        {
+            ItemsToSelect = packages,
+            OnChanged     = async (data) =>
+            {
+                if (data.ItemSelected is (string url, string fileName))
+                {
+                    if (DataFromWeb.DownloadZipFromWebAndExtract(fileName, url, dirTemp, dirTasks))
+                    {
+                        // The main page loads the tasks again.
+                        UtilsTaskIntro.Clear();
+                    }
+                    else
+                    {
+                        await this.DisplayAlert("!!! Chyba stahování !!!", "Úlohu se nepodařilo stáhnout: " + fileName, "OK");
+                    }
                 }
             },
         };

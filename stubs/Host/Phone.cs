@@ -29,6 +29,8 @@ sealed class Phone
         windowHandler.SetMauiContext(context);
         window.Handler = windowHandler;
         SetHandler(window.Page!);
+        // Each page that is shown gets its stand-in handler, as the phone draws it.
+        ((Application)app).PageAppearing += (_, page) => SetHandler(page);
         ((IWindow)window).Created();
         ((IWindow)window).Activated();
         if (window.Page is Shell shell)
