@@ -100,6 +100,7 @@ public partial class MainPage
 
             GlobalStatic.Init();
             GlobalSetup.Load();
+            GlobalCommun.Init();
             this.ibIntro.Source = ImageSource.FromFile(GlobalLangs.GetItem("IntroPic"));
 
             FontSizeUtils.SetParams(FontSizeUtils.EnumTextSize.Default, 30, double.MaxValue);

@@ -289,7 +289,9 @@ public partial class PageGame : ContentPage
         if (lNext.ClassId == "NONE")
             return;
         // The index arrives 1-based, from a border's ClassId or from the external device, so it is
-        // shifted down by one here. A button number above the count of answers shown throws here.
+        // shifted down by one here. A button number above the count of answers shown does nothing.
+        if (index > AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers.Count)
+            return;
         AppThis.Task.ItemAns ansTouch = AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers[index - 1];
         AppThis.Task.ItemAns ansOK = AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers.FirstOrDefault(item => item.correct)!;
         ansOK.AnsBorder.StrokeThickness = 5;

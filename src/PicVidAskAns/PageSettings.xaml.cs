@@ -2,6 +2,7 @@ namespace PicVidAskAns;
 
 using AppThis.Global;
 using Utils;
+using XUtils.AppUtils;
 using XUtils.Controls;
 using XUtils.Others;
 using XUtils.Setup;
@@ -32,6 +33,7 @@ public partial class PageSettings : ContentPage
         this.swSpeakTaskControl.IsToggled = GlobalSetup.Data.SpeakTaskControl;
         this.eFontButtonsAnswers.Text    = GlobalSetup.Data.FontButtonsAnswers.ToString();
         this.swExtDevsEnable.IsToggled   = GlobalSetup.Data.ExtDevsEnable;
+        this.lExtDevsState.Text          = AppDataConsts.StateStr;
 
         if (GlobalSetup.Data.SpeakApp)
         {
@@ -83,6 +85,16 @@ public partial class PageSettings : ContentPage
         };
 
         await this.Navigation.PushModalAsync(new CtrlInCPSelectItem());
+    }
+
+    /// <summary>PageSettings - OnToggled: switched on, the external device is connected.</summary>
+    private void ExtDevsEnableOnToggled(object sender, ToggledEventArgs e)
+    {
+        if (e.Value)
+        {
+            GlobalSetup.Data.ExtDevsEnable = true;
+            this.lExtDevsState.Text = GlobalCommun.Init(true);
+        }
     }
 
     /// <summary>PageSettings - OnClicked: a new download address (enabled).</summary>

@@ -18,6 +18,7 @@ sealed class Phone
 
     public void Start()
     {
+        ExtDevices.ButtonDevice.InReach = new();
         var mauiApp = PicVidAskAns.MauiProgram.CreateMauiApp();
         var services = new ServiceCollection()
             .AddKeyedSingleton<Func<Page, AlertArguments, Task<bool>>>("Microsoft.Maui.Controls.DisplayAlert", (_, _) => Alert)
@@ -70,7 +71,7 @@ sealed class Phone
                 else Console.WriteLine($"[host] no entry {nameText[0]} on the page");
                 break;
             case "press":
-                ExtDevice.Press(byte.Parse(rest));
+                ExtDevices.ButtonDevice.InReach!.Press(byte.Parse(rest));
                 break;
             case "back":
                 if (!((IWindow)window).BackButtonClicked())
@@ -225,10 +226,4 @@ sealed class StandInViewHandler() : ViewHandler<IView, object>(new PropertyMappe
 
     public override void PlatformArrange(Rect frame) =>
         (VirtualView as ICrossPlatformLayout)?.CrossPlatformArrange(new Rect(0, 0, frame.Width, frame.Height));
-}
-
-/// <summary>Until the external device is served, a press reaches nothing.</summary>
-static class ExtDevice
-{
-    public static void Press(byte number) => Console.WriteLine($"[host] no device for button {number}");
 }

@@ -1,3 +1,6 @@
+using ExtDevices;
+using XUtils.AppUtils;
+
 namespace AppThis.Global;
 
 internal class GlobalCommun
@@ -17,6 +20,9 @@ internal class GlobalCommun
 
     private static byte[] colorIndexes = null!;
 
+    private const int extDevButtons = 3; //Tlačítka na Ext devs
+    private static ButtonDevice? extDev;
+
     public enum EnAction
     {
         None,
@@ -30,7 +36,20 @@ internal class GlobalCommun
     {
         if (!GlobalSetup.Data.ExtDevsEnable) return null;
 
-        return null;
+        // Connects once; a later call only reports the state.
+        if (!DevicesYes)
+        {
+            AppDataConsts.State = AppDataConsts.EnState.Connecting;
+            extDev = ButtonDevice.Connect();
+            if (extDev != null)
+            {
+                extDev.Pressed += num => OnTlacitko?.Invoke(num);
+                DevicesYes = true;
+            }
+            AppDataConsts.State = DevicesYes ? AppDataConsts.EnState.Connected : AppDataConsts.EnState.DisConnected;
+        }
+
+        return infoOut ? AppDataConsts.StateStr : null;
     }
 
     /// <summary>
@@ -41,5 +60,11 @@ internal class GlobalCommun
     {
         if (!GlobalSetup.Data.ExtDevsEnable) return;
         if (!DevicesYes) return;
+        if (action == EnAction.None) return;
+
+        // Each button gets the extDevColors row of its value; Off, and a button without a value, row 0.
+        colorIndexes = new byte[extDevButtons];
+        if (action == EnAction.Set) Array.Copy(values, colorIndexes, Math.Min(values.Length, extDevButtons));
+        extDev!.SetColors(colorIndexes.Select(index => new[] { extDevColors[index, 0], extDevColors[index, 1], extDevColors[index, 2] }).ToArray());
     }
 }
