@@ -69,7 +69,6 @@ public partial class PageSettings : ContentPage
     {
         CtrlInCPSelectItem.dataInOut = new DataInOutUni01
         {
-            Text          = GlobalLangs.GetItem("SettingsHeader"),
             ItemsToSelect = GlobalSetup.Data.AppLang,
             OnChanged     = async (data) =>
             {
