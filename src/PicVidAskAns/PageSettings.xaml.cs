@@ -129,13 +129,13 @@ public partial class PageSettings : ContentPage
                 continue;
             }
 
-            foreach (string fileName in File.ReadAllLines(Path.Combine(dirTemp, "list.txt")).Where(line => !string.IsNullOrWhiteSpace(line)))
+            foreach (string fileName in File.ReadAllLines(Path.Combine(dirTemp, "list.txt")).Select(line => line.Trim()).Where(line => line.Length > 0))
             {
                 // Only the app language's packages when AppLangOnlyData; the others give null.
-                string? niceText = UtilsFiles01.FileNameToNiceText(fileName.Trim(), GlobalSetup.Data.AppLangOnlyData ? GlobalSetup.Data.AppLang.ToString() : null);
+                string? niceText = UtilsFiles01.FileNameToNiceText(fileName, GlobalSetup.Data.AppLangOnlyData ? GlobalSetup.Data.AppLang.ToString() : null);
                 if (niceText != null)
                 {
-                    packages.Add(new DataShowItemUni01 { Name = niceText, Description = url.Name, Value = (url.Url, fileName.Trim()) });
+                    packages.Add(new DataShowItemUni01 { Name = niceText, Description = url.Name, Value = (url.Url, fileName) });
                 }
             }
         }
