@@ -48,6 +48,15 @@ public class GameTests
     }
 
     [Fact]
+    public void StepOptionsCombineWithoutBecomingAnother()
+    {
+        const string task = "#NAME Volby\n#HEADER Otázka\n#PICTURE kocka.png\n#PRMS StopBeforeAsk StopBeforeNext\n#ASK Kdo mňouká?\n#ANS *Kočka\n#HEADER Konec\n";
+        var screens = Play(false, task, "tap lNext");
+        Assert.Contains("[speech] Kdo mňouká?", screens[3]);
+        Assert.DoesNotContain("otaznik.png", screens[3]);
+    }
+
+    [Fact]
     public void FourAnswersShowInFourColours()
     {
         const string task = "#NAME Čtyři\n#HEADER Otázka\n#ASK Kolik?\n#ANS Jedna\n#ANS Dvě\n#ANS Tři\n#ANS *Čtyři\n#HEADER Konec\n";

@@ -34,14 +34,15 @@ namespace AppThis.Task
         public int askAnsIndex;
         public List<ItemAskAns> askAns = new List<ItemAskAns>();
 
+        [Flags]
         public enum EnPicVidPrms
         {
-            None,
-            StopBeforeAsk,
-            AskQuestionMark,
-            StopBeforeNext,
-            NoShowResult,
-            TestResult
+            None = 0,
+            StopBeforeAsk = 1,
+            AskQuestionMark = 2,
+            StopBeforeNext = 4,
+            NoShowResult = 8,
+            TestResult = 16
         }
     }
 
