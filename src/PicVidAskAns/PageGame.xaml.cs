@@ -57,7 +57,7 @@ public partial class PageGame : ContentPage
         {
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                SetHeader(" [" + e.Position.ToString("mm'm'ss's'") + " / " + taskVideoAudio.Duration.ToString("mm'm'ss's'") + "]");
+                SetHeader(" [" + e.Position.ToString("mm'm'ss's'") + " / " + taskVideoAudio.Duration.ToString("mm'm'ss's'") + "]", AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].prms.HasFlag(AppThis.Task.ItemPicVid.EnPicVidPrms.NoShowResult));
             });
         };
     }
@@ -322,7 +322,7 @@ public partial class PageGame : ContentPage
             else
                 countErr++;
         }
-        SetHeader();
+        SetHeader(null, AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].prms.HasFlag(AppThis.Task.ItemPicVid.EnPicVidPrms.NoShowResult));
         if (AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].prms.HasFlag(AppThis.Task.ItemPicVid.EnPicVidPrms.AskQuestionMark))
         {
             // After answering, the step picture replaces the question mark again.
