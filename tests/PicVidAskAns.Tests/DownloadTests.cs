@@ -70,13 +70,15 @@ public class DownloadTests
         var screens = HostRun.Run(device, "tap Intro", "tap Set", "tap " + Default, "type eUrlName Doma", "type eUrl " + server.Address,
             "tap bUrlAdd", "type eUrlName Nic", "type eUrl " + server.Address + "/nic", "tap bUrlAdd", "tap bDownload",
             "tap Název: Chybi / Vydavatel: ----- / Verze: ----- / Jazyk: CZ", "tap bDownload",
+            "tap Název: Zvirata / Vydavatel: VzorSoft / Verze: 1.0 / Jazyk: CZ", "tap bDownload",
             "tap Název: Zvirata / Vydavatel: VzorSoft / Verze: 1.0 / Jazyk: CZ", "back");
 
         Assert.Contains("[alert] !!! Chyba stahování !!!: Seznam úloh se nepodařilo stáhnout: " + server.Address + "/nic [OK]", screens[10]);
         Assert.Contains("== CtrlInCPSelectItem", screens[10]);
         Assert.DoesNotContain("Animals", screens[10]);
         Assert.Contains("[alert] !!! Chyba stahování !!!: Úlohu se nepodařilo stáhnout: Chybi [Lng=CZ].zip [OK]", screens[11]);
-        Assert.Contains("== MainPage: Obrázky a Videa - Zvířata z webu [ Úloha 1 z 1 ]", screens[14]);
-        Assert.Contains("[speech] Stažená zvířata", screens[14]);
+        Assert.DoesNotContain("[alert]", screens[15]);
+        Assert.Contains("== MainPage: Obrázky a Videa - Zvířata z webu [ Úloha 1 z 1 ]", screens[16]);
+        Assert.Contains("[speech] Stažená zvířata", screens[16]);
     }
 }

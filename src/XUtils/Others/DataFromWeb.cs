@@ -56,9 +56,9 @@ namespace XUtils.Others
                 {
                     client.DownloadFile(webLinkFile + "/" + zipFileName, Path.Combine(dirDownload, zipFileName));
                 }
-                // This overload creates dirTarget if needed but throws if an extracted file
-                // already exists, and the method then returns false.
-                ZipFile.ExtractToDirectory(Path.Combine(dirDownload, zipFileName), dirTarget);
+                // This overload creates dirTarget if needed and overwrites files already extracted
+                // there, so a package can be downloaded again.
+                ZipFile.ExtractToDirectory(Path.Combine(dirDownload, zipFileName), dirTarget, true);
                 if (deteleZipFile)
                 {
                     // The zip is deleted only after a successful extraction; an earlier failure
