@@ -21,7 +21,7 @@ namespace XUtils.Controls
             this.GestureRecognizers.Add(new TapGestureRecognizer
             {
                 Command = new Command(
-                    async () => await Launcher.OpenAsync(this.Url))
+                    async () => { if (this.Url != null) await Launcher.OpenAsync(this.Url); })
             });
         }
     }
@@ -45,7 +45,7 @@ namespace XUtils.Controls
             this.GestureRecognizers.Add(new TapGestureRecognizer
             {
                 Command = new Command(
-                    async () => await Launcher.OpenAsync(this.Url))
+                    async () => { if (this.Url != null) await Launcher.OpenAsync(this.Url); })
             });
         }
     }

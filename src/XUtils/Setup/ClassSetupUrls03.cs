@@ -74,8 +74,8 @@ namespace XUtils.Setup
             {
                 if (!string.IsNullOrWhiteSpace(value))
                 {
-                    // The setter appends to the existing list without clearing it, so assigning
-                    // the same string twice duplicates every entry.
+                    // The list is replaced, so assigning the same string twice keeps one of each.
+                    this.Urls.Clear();
                     var tmp = value.Split("||");
 
                     if (tmp != null && tmp.Length > 0)
