@@ -7,15 +7,15 @@ namespace XUtils.Attributes
     public class AttributesUtils
     {
         /// <summary>
-        /// Finds the runtime field named by t.ToString(), so it only resolves when that string is a
-        /// field name of t's type.
+        /// Finds the attribute T on the runtime field named by obj.ToString(), so it only resolves
+        /// when that string is a field name of obj's type, as an enum value's member name is.
         /// </summary>
-        public static T? GetAttribute<T>(T t) where T : Attribute
+        public static T? GetAttribute<T>(object obj) where T : Attribute
         {
-            return (T?)t
+            return (T?)obj
                    .GetType()
-                   .GetRuntimeField(t.ToString()!)!
-                   .GetCustomAttributes(typeof(DescriptionAttribute))
+                   .GetRuntimeField(obj.ToString()!)!
+                   .GetCustomAttributes(typeof(T))
                    .SingleOrDefault();
         }
 

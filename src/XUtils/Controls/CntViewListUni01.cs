@@ -27,7 +27,7 @@ namespace XUtils.Controls
         public void Init()
         {
             dataInOut.UpDate();
-            // UpDate may replace Items with the caller's collection, so the source is set after it.
+            // UpDate rebuilds Items, so the source is set after it.
             BindableLayout.SetItemsSource(slItems, dataInOut.Items);
         }
 

@@ -64,9 +64,12 @@ namespace XUtils.Controls
             }
             else if (ItemsToSelect.GetType() == typeof(ObservableCollection<DataShowItemUni01>))
             {
-                // This branch replaces Items with the caller's collection, so the cancel and
-                // separator inserts below modify that collection too.
-                Items = (ObservableCollection<DataShowItemUni01>)ItemsToSelect;
+                // The items are copied, so the cancel and separator inserts below leave the
+                // caller's collection as it is.
+                foreach (DataShowItemUni01 item in (ObservableCollection<DataShowItemUni01>)ItemsToSelect)
+                {
+                    Items.Add(item);
+                }
             }
             else
             {
@@ -82,8 +85,8 @@ namespace XUtils.Controls
 
                 }
             }
-            // The check keeps a repeated UpDate on a shared collection from adding a second cancel
-            // entry on top.
+            // The check keeps a list whose first item is already a cancel entry from getting a
+            // second one on top.
             if (Items.Count == 0 || (Items[0].ItemType != DataShowItemUni01.EnItemType.Cancel))
             {
                 Items.Insert(0, new DataShowItemUni01() { Name = "[Zrušit výběr / Zpět]", ItemType = DataShowItemUni01.EnItemType.Cancel });

@@ -22,11 +22,11 @@ namespace XUtils.Resources
         /// <param name="buttonHeightTimes">bttun height</param>
         public static void SetParams(EnumTextSize fontSizeEnum, double fontSizeCustum = 0, double buttonHeightTimes = 2.2f)
         {
-            // Other members are parsed into NamedSize by name; a name NamedSize lacks, such as
-            // None, makes Enum.Parse throw, and this overload does not catch it.
+            // None leaves the font size unchanged (double.MaxValue); the other members are parsed
+            // into NamedSize by name.
             if (fontSizeEnum != EnumTextSize.Custom)
             {
-                fontSizeCustum = Device.GetNamedSize((NamedSize)Enum.Parse(typeof(NamedSize), fontSizeEnum.ToString()), typeof(Label));
+                fontSizeCustum = fontSizeEnum == EnumTextSize.None ? double.MaxValue : Device.GetNamedSize((NamedSize)Enum.Parse(typeof(NamedSize), fontSizeEnum.ToString()), typeof(Label));
             }
             // For Custom, fontSizeCustum is used as given, and it defaults to 0.
             SetParams(fontSizeCustum, buttonHeightTimes);
@@ -54,7 +54,9 @@ namespace XUtils.Resources
                 }
                 if (buttonHeightTimes != double.MaxValue)
                 {
-                    // Button height follows the V2 size: 14 * 1.06 * 2.2 is about 32.6.
+                    // Button height follows the V2 size: 14 * 1.06 * 2.2 is about 32.6. A font size
+                    // left unchanged gives the V1 size already set.
+                    if (fontSize == double.MaxValue) fontSize = (double)Application.Current.Resources["StyleResTextSizeV1"];
                     Application.Current.Resources["StyleResButtonHeightV2"] = fontSize * 1.06f * buttonHeightTimes;
                 }
             }

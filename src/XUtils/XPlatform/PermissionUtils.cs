@@ -35,8 +35,8 @@ namespace XUtils.XPlatform
         /// <returns>Approved permissions</returns>
         public static async Task<EnPermissions> RequestPermissions(EnPermissions permissions)
         {
-            // RequestAsync must run on the main thread. The result holds only permissions granted
-            // by a request in this call; one already granted at check time adds nothing.
+            // RequestAsync must run on the main thread. The result holds the permissions granted
+            // already at check time and those granted by a request in this call.
             EnPermissions prmsYesOut = EnPermissions.None;
             if (permissions.HasFlag(EnPermissions.ExtStorage))
             {
@@ -52,6 +52,7 @@ namespace XUtils.XPlatform
                         prmsYesOut |= EnPermissions.ExtStorage;
                     }
                 }
+                else prmsYesOut |= EnPermissions.ExtStorage;
                 // Read is checked even if write was refused, so the user may see two prompts.
                 permissionStatus = await Permissions.CheckStatusAsync<Permissions.StorageRead>();
                 if (PermissionStatus.Granted != permissionStatus)
@@ -61,6 +62,7 @@ namespace XUtils.XPlatform
                         prmsYesOut |= EnPermissions.ExtStorage;
                     }
                 }
+                else prmsYesOut |= EnPermissions.ExtStorage;
 
                 #endregion
             }
@@ -77,6 +79,7 @@ namespace XUtils.XPlatform
                         prmsYesOut |= EnPermissions.BlueToothWhenInUse;
                     }
                 }
+                else prmsYesOut |= EnPermissions.BlueToothWhenInUse;
 
                 #endregion
             }

@@ -48,8 +48,8 @@ namespace XUtils.Xml
 		/// <param name="param">XML formatting options</param>
 		public static void ClassToXmlStream<T>(Stream stream, T t, EnFormatParams param = EnFormatParams.Normal) where T : class, new()
 		{
-			// Any failure is passed to ShowException and swallowed, so callers never see an
-			// exception and the stream may hold partial output.
+			// Any failure is passed to ShowException and thrown on to the caller, since the stream
+			// may hold partial output.
 			try
 			{
 				// Normal (0) keeps the serializer's default writer; any other flag combination
@@ -88,6 +88,7 @@ namespace XUtils.Xml
 			catch (Exception ex)
 			{
 				ShowException("ClassToXmlTextStream<T>", ex.ToString());
+				throw;
 			}
 		}
 		/// <summary>
@@ -100,7 +101,7 @@ namespace XUtils.Xml
 		public static void ClassToXmlFile<T>(string filePathName, T t, EnFormatParams param = EnFormatParams.Normal) where T : class, new()
 		{
 			// File.Create truncates an existing file, so a failed serialization leaves it empty or
-			// partial.
+			// partial, and the exception goes on to the caller.
 			using (var s = File.Create(filePathName))
 			{
 				try
@@ -110,6 +111,7 @@ namespace XUtils.Xml
 				catch (Exception ex)
 				{
 					ShowException("ClassToXmlFile<T>", ex.ToString());
+					throw;
 				}
 			}
 		}
@@ -237,8 +239,8 @@ namespace XUtils.Xml
         #endregion
         #region private
         /// <summary>
-        /// Reporting is gated by ShowExceptions and never rethrows, so every public method here
-        /// fails silently as far as the caller can tell.
+        /// Reporting is gated by ShowExceptions and never rethrows: ClassToXmlStream and
+        /// ClassToXmlFile throw on after it, the other methods return default or an empty string.
         /// </summary>
         private static void ShowException(string classAndMethod, string text)
         {
