@@ -23,7 +23,7 @@ internal class UtilsFilesData
         dirTempUnZip = dirTemp;
 
         // Cleared first so lookups never fall back to a target from an earlier call.
-        openDir = null; openZip = null; zipFileName = null;
+        openDir = null; openZip?.Dispose(); openZip = null; zipFileName = null;
         // Any name not ending in ".zip" (case-sensitive) is taken as a folder, and true is
         // returned without checking that it exists.
         if (!targetName.EndsWith(".zip"))
@@ -86,10 +86,11 @@ internal class UtilsFilesData
             var foundFile = openZip.Entries.FirstOrDefault(item => item.FullName == zipFileName + "/" + name);
             if (foundFile == null) { return null; }
             using MemoryStream memoryStream = new MemoryStream();
-            foundFile.Open().CopyTo(memoryStream);
+            using Stream entryStream = foundFile.Open();
+            entryStream.CopyTo(memoryStream);
             return new Microsoft.Maui.Controls.Image
             {
-                Source = Microsoft.Maui.Controls.ImageSource.FromStream(() => new MemoryStream(memoryStream.GetBuffer())),
+                Source = Microsoft.Maui.Controls.ImageSource.FromStream(() => new MemoryStream(memoryStream.ToArray())),
                 HorizontalOptions = Microsoft.Maui.Controls.LayoutOptions.FillAndExpand,
                 VerticalOptions = Microsoft.Maui.Controls.LayoutOptions.FillAndExpand
             };
@@ -106,8 +107,9 @@ internal class UtilsFilesData
             var foundFile = openZip.Entries.FirstOrDefault(item => item.FullName == zipFileName + "/" + name);
             if (foundFile == null) { return null; }
             using MemoryStream memoryStream = new MemoryStream();
-            foundFile.Open().CopyTo(memoryStream);
-            return Microsoft.Maui.Controls.ImageSource.FromStream(() => new MemoryStream(memoryStream.GetBuffer()));
+            using Stream entryStream = foundFile.Open();
+            entryStream.CopyTo(memoryStream);
+            return Microsoft.Maui.Controls.ImageSource.FromStream(() => new MemoryStream(memoryStream.ToArray()));
         }
         return null;
     }
@@ -122,8 +124,9 @@ internal class UtilsFilesData
             var foundFile = openZip.Entries.FirstOrDefault(item => item.FullName == zipFileName + "/" + name);
             if (foundFile == null) { return null; }
             using MemoryStream memoryStream = new MemoryStream();
-            foundFile.Open().CopyTo(memoryStream);
-            return new MemoryStream(memoryStream.GetBuffer());
+            using Stream entryStream = foundFile.Open();
+            entryStream.CopyTo(memoryStream);
+            return new MemoryStream(memoryStream.ToArray());
         }
         return null;
     }

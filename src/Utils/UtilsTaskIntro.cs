@@ -107,11 +107,12 @@ internal class UtilsTaskIntro
     }
 
     /// <summary>
-    /// Expects introPos to have been set by GetIntro. It reads the current entry without moving it.
+    /// Reads the current entry without moving it. Before GetIntro, or after a reload of a shorter
+    /// list, introPos is held to the list as GetIntro holds it.
     /// </summary>
     public static UtilsTaskIntroData? IntroData //Aktuální typ
     {
-        get => intros.Count == 0 ? null : intros[introPos];
+        get => intros.Count == 0 ? null : intros[Math.Clamp(introPos, 0, intros.Count - 1)];
     }
 
     public static bool IsIntros

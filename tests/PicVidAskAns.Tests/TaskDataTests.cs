@@ -34,6 +34,8 @@ public class TaskDataTests
         Assert.Equal("film.mp4", task.picsVids[2].video);
         Assert.Equal(ItemPicVid.EnPicVidPrms.NoShowResult, task.picsVids[3].prms);
         Assert.NotNull(TaskMain.GetPicture("pes.png"));
+        using var picture = UtilsFilesData.TargetReadImageStream("pes.png")!;
+        Assert.Equal(69, picture.Length); // the 1x1 PNG of TestData
     }
 
     [Fact]
@@ -103,6 +105,8 @@ public class TaskDataTests
         Assert.Equal(2, Position(UtilsTaskIntro.EnIntroAction.Next));
         Assert.Equal(2, Position(UtilsTaskIntro.EnIntroAction.Next));
         Assert.Equal(2, Position(UtilsTaskIntro.EnIntroAction.Select));
+        UtilsTaskIntro.intros.RemoveAt(2); // a shorter list, as after a reload
+        Assert.Equal("B", UtilsTaskIntro.IntroData!.Name);
         Assert.Equal(1, Position(UtilsTaskIntro.EnIntroAction.None, "B"));
         Assert.Equal(0, Position(UtilsTaskIntro.EnIntroAction.Next, "X"));
     }
