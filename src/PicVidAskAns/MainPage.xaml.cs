@@ -130,14 +130,14 @@ public partial class MainPage
             // already loaded.
             if (!UtilsTaskIntro.IsIntros)
             {
-                if (Directory.GetFileSystemEntries(Path.Combine(GlobalStatic.dirAppDataBase, "tasks")).Length == 0)
+                if (Directory.GetFileSystemEntries(Path.Combine(GlobalStatic.dirAppDataBase, GlobalConsts.subDirTasks)).Length == 0)
                 {
                     await Application.Current.MainPage.DisplayAlert("!!! Chyba dat aplikace !!!", "V aplikaci nejsou žádná data. Stahnete data do apliac!", "Ano");
                 }
 
                 // A null language filter loads tasks in every language. Otherwise only tasks for
                 // the app language are loaded.
-                UtilsTaskIntro.Load(Path.Combine(GlobalStatic.dirAppDataBase, "tasks"), (!GlobalSetup.Data.AppLangOnlyData ? null : GlobalSetup.Data.AppLang.ToString()));
+                UtilsTaskIntro.Load(Path.Combine(GlobalStatic.dirAppDataBase, GlobalConsts.subDirTasks), (!GlobalSetup.Data.AppLangOnlyData ? null : GlobalSetup.Data.AppLang.ToString()));
                 await this.ShowGameInfo(UtilsTaskIntro.EnIntroAction.First);
             }
             else

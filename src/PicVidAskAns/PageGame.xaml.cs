@@ -271,7 +271,7 @@ public partial class PageGame : ContentPage
         // The external device takes three slots; each slot holds the 1-based number of an answer
         // shown, zero for an empty slot. With two answers the bytes are 1, 2, 0. A fourth answer has
         // no button on the device, so it gets no slot.
-        byte[] askAnsBytes = new byte[3];
+        byte[] askAnsBytes = new byte[extDevButtons];
         Array.Clear(askAnsBytes);
         for (int xa = 0; xa < Math.Min(askAns.answers.Count, askAnsBytes.Length); xa++)
         {

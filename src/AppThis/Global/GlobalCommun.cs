@@ -20,7 +20,7 @@ internal class GlobalCommun
 
     private static byte[] colorIndexes = null!;
 
-    private const int extDevButtons = 3; //Tlačítka na Ext devs
+    public const int extDevButtons = 3; //Tlačítka na Ext devs
     private static ButtonDevice? extDev;
 
     public enum EnAction

@@ -51,8 +51,7 @@ internal class GlobalConsts
 
     /// <summary>
     /// infoBlockApp can use this even though it is declared below, because a const is fixed at
-    /// compile time. GlobalLangs IntroWWW repeats these addresses as separate literals, so changing
-    /// one does not change the other.
+    /// compile time. GlobalLangs IntroWWW gives these addresses too.
     /// </summary>
     public const string WWWProjectsCZ = "http://apps.vzorsoft.example/apps/hlavni.html";
     public const string WWWProjectsEN = "http://apps.vzorsoft.example/apps/main.html";

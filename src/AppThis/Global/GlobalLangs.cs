@@ -19,8 +19,8 @@ internal class GlobalLangs
             { TextToSpeech.EnLangType.EN, "Not only pictures and videos, but also questions and answers." } } },
 
         { "IntroWWW", new() {
-            { TextToSpeech.EnLangType.CZ, "http://apps.vzorsoft.example/apps/hlavni.html"  },
-            { TextToSpeech.EnLangType.EN, "http://apps.vzorsoft.example/apps/main.html" } } },
+            { TextToSpeech.EnLangType.CZ, GlobalConsts.WWWProjectsCZ },
+            { TextToSpeech.EnLangType.EN, GlobalConsts.WWWProjectsEN } } },
 
         { "MainHeader", new() {
             { TextToSpeech.EnLangType.CZ, "Obrázky & Otázky"  },

@@ -17,7 +17,7 @@ namespace AppThis.Task
             // The previous target is closed first. If the open fails, task and step keep their
             // earlier values.
             UtilsFilesData.TargetClose();
-            if (!UtilsFilesData.TargetOpen(Path.Combine(Global.GlobalStatic.dirAppDataBase, "tasks"), targetName, Path.Combine(Global.GlobalStatic.dirAppDataBase, "temp")))
+            if (!UtilsFilesData.TargetOpen(Path.Combine(Global.GlobalStatic.dirAppDataBase, Global.GlobalConsts.subDirTasks), targetName, Path.Combine(Global.GlobalStatic.dirAppDataBase, Global.GlobalConsts.subDirTemp)))
                 return;
 
             step = 0;
