@@ -110,11 +110,11 @@ public partial class PageGame : ContentPage
         if (AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].areas.Count > 0)
         {
             Image im = (sender as Image)!;
-            Microsoft.Maui.Graphics.Point pos = (e.GetPosition(im) as Microsoft.Maui.Graphics.Point?)!.Value;
+            Microsoft.Maui.Graphics.Point pos = e.GetPosition(im).Value;
             // The tap position is turned into a percentage of the image size, because the areas
             // are matched in a 0 to 100 space. A tap at 150 on a 600 wide image gives 25.
-            int posXproc = (int)( ((double)(pos.X/im.Width))*100);
-            int posYproc = (int)( ((double)(pos.Y/im.Height))*100);
+            int posXproc = (int)((pos.X/im.Width)*100);
+            int posYproc = (int)((pos.Y/im.Height)*100);
             AppThis.Task.ItemArea? area = AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].areas.FirstOrDefault(i => i.rect.Contains(posXproc, posYproc));
             if ((area != null)&&(area.text != null))
             {
@@ -243,7 +243,7 @@ public partial class PageGame : ContentPage
             for (int i = 0; i < askAns.answers.Count; i++)
             {
                 gAnswers.ColumnDefinitions.Add(new ColumnDefinition());
-                Label l = new Label { Text = askAns.answers[i].text.Trim('*'),  FontSize = (double)GlobalSetup.Data.FontButtonsAnswers, FontAttributes = FontAttributes.Bold,
+                Label l = new Label { Text = askAns.answers[i].text.Trim('*'),  FontSize = GlobalSetup.Data.FontButtonsAnswers, FontAttributes = FontAttributes.Bold,
                         HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
                 // The answer colours come from a table of four, so at most four answers get a
                 // colour and a fifth would index past it.

@@ -12,7 +12,7 @@ internal class GlobalStatic
         dirAppDataBase = FileSystem.Current.AppDataDirectory;
         // This replaces the previous value with the app's external Documents folder, which becomes
         // the base for tasks and temp.
-        dirAppDataBase = System.IO.Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments)?.AbsolutePath!);
+        dirAppDataBase = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments)?.AbsolutePath!;
         Directory.CreateDirectory(System.IO.Path.Combine(dirAppDataBase, GlobalConsts.subDirTasks));
         Directory.CreateDirectory(System.IO.Path.Combine(dirAppDataBase, GlobalConsts.subDirTemp));
 

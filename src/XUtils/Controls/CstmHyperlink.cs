@@ -13,11 +13,10 @@ namespace XUtils.Controls
         void AutoFontSize()
         {
             double min = 15;
-            // These two measurements are overwritten before use; each still sets FontSize as a
-            // side effect.
-            double last = TextHeightForFontSize(min);
+            // These two measurements are not used; each still sets FontSize as a side effect.
+            TextHeightForFontSize(min);
             double max = 500;
-            last = TextHeightForFontSize(max);
+            TextHeightForFontSize(max);
             while (max - min > 1)
             {
                 double n = (min + max) / 2;

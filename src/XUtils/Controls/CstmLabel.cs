@@ -13,9 +13,9 @@ namespace XUtils.Controls
         void AutoFontSize()
         {
             double min = 15;
-            double last = TextHeightForFontSize(min);
+            TextHeightForFontSize(min);
             double max = 500;
-            last = TextHeightForFontSize(max);
+            TextHeightForFontSize(max);
             while (max - min > 1)
             {
                 double n = (min + max) / 2;
