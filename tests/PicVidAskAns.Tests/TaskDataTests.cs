@@ -19,7 +19,7 @@ public class TaskDataTests
         TaskMain.LoadData(zip ? "Zvirata.zip" : "Zvirata");
 
         var task = TaskMain.task!;
-        Assert.Equal("Zvířata", task.task);
+        Assert.Equal("Zvířata", task.name);
         Assert.Equal(ItemTask.EnTaskPrms.Test, task.prms);
         Assert.Equal(["Pes", "Otázka", "Film", "Konec"], task.picsVids.Select(step => step.header));
         var dog = task.picsVids[0];

@@ -2,7 +2,7 @@ namespace AppThis.Task
 {
     internal class ItemTask
     {
-        public string task;
+        public string name;
         public List<ItemPicVid> picsVids = new List<ItemPicVid>();
         public EnTaskPrms prms;
 

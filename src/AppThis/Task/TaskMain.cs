@@ -37,7 +37,7 @@ namespace AppThis.Task
                 // NAME must come before TYPE and HEADER, because those lines write into task.
                 if (key == "NAME") //                               Задача
                 {
-                    task = new() { task = val };
+                    task = new() { name = val };
                 }
                 if (key == "TYPE")
                 {
