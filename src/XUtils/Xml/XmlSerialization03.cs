@@ -87,7 +87,7 @@ namespace XUtils.Xml
 			}
 			catch (Exception ex)
 			{
-				ShowException("ClassToXmlTextStream<T>", ex.ToString());
+				ShowException("ClassToXmlStream<T>", ex.ToString());
 				throw;
 			}
 		}
@@ -210,7 +210,7 @@ namespace XUtils.Xml
 			}
 			catch (Exception ex)
 			{
-				ShowException("XmlTextStreamToClass<T>", ex.ToString());
+				ShowException("XmlStreamToClass<T>", ex.ToString());
 				return default;
 			}
 		}
