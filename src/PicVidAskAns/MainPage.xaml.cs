@@ -220,7 +220,7 @@ public partial class MainPage
 
         // introsMax is the number of tasks loaded. position is zero-based, so a position of 0 with
         // 5 tasks reads "Úloha 1 z 5".
-        var (ute, position, introsMax) = UtilsTaskIntro.GetIntro(dir, name);
+        var (intro, position, introsMax) = UtilsTaskIntro.GetIntro(dir, name);
 
         if (introsMax <= 0)
         {
@@ -248,18 +248,18 @@ public partial class MainPage
         // or read aloud.
         if (position != this.introPosLast)
         {
-            this.Title                = "Obrázky a Videa - " + ute.Name + " [ Úloha " + (position + 1) + " z " + introsMax + " ]";
+            this.Title                = "Obrázky a Videa - " + intro.Name + " [ Úloha " + (position + 1) + " z " + introsMax + " ]";
             // Clearing the source first makes the image reload even if the new source is equal to
             // the old one.
             this.ibTaskPicture.Source = null;
-            this.ibTaskPicture.Source = ute.ImageSrc;
+            this.ibTaskPicture.Source = intro.ImageSrc;
             this.ibTaskPicture.Aspect = Aspect.AspectFit;
 
-            if (!string.IsNullOrWhiteSpace(ute.Speech))
+            if (!string.IsNullOrWhiteSpace(intro.Speech))
             {
                 if (GlobalSetup.Data.SpeakApp)
                 {
-                    TextToSpeech.Speech(ute.Speech);
+                    TextToSpeech.Speech(intro.Speech);
                 }
             }
 

@@ -22,7 +22,7 @@ public partial class PageGame : ContentPage
             Microsoft.Maui.Graphics.Color.FromRgb(150, 150, 250),
             Microsoft.Maui.Graphics.Color.FromRgb(255, 255, 255)
         };
-    private TapGestureRecognizer lblGestureRecognizer = new TapGestureRecognizer();
+    private TapGestureRecognizer ansGestureRecognizer = new TapGestureRecognizer();
     private List<AppThis.Task.ItemAns> anss = [];
     private Random rand = new();
     StringBuilder sb = new StringBuilder();
@@ -34,7 +34,7 @@ public partial class PageGame : ContentPage
     public PageGame()
     {
 		InitializeComponent();
-        lblGestureRecognizer.Tapped += async (s, e) =>
+        ansGestureRecognizer.Tapped += async (s, e) =>
         {
             byte num = byte.Parse((s as Border)!.ClassId);
 
@@ -260,7 +260,7 @@ public partial class PageGame : ContentPage
                 border.ClassId = (i + 1).ToString();
                 // One shared recognizer serves every answer border; the border's ClassId carries
                 // the answer number.
-                border.GestureRecognizers.Add(lblGestureRecognizer);
+                border.GestureRecognizers.Add(ansGestureRecognizer);
                 gAnswers.Children.Add(border);
                 Grid.SetColumn(border, gAnswers.ColumnDefinitions.Count - 1);
             }
@@ -273,9 +273,9 @@ public partial class PageGame : ContentPage
         // no button on the device, so it gets no slot.
         byte[] askAnsBytes = new byte[extDevButtons];
         Array.Clear(askAnsBytes);
-        for (int xa = 0; xa < Math.Min(askAns.answers.Count, askAnsBytes.Length); xa++)
+        for (int i = 0; i < Math.Min(askAns.answers.Count, askAnsBytes.Length); i++)
         {
-            askAnsBytes[xa] = (byte)(xa + 1);
+            askAnsBytes[i] = (byte)(i + 1);
         }
         ExtDeviceAction(AppThis.Global.GlobalCommun.EnAction.Set, askAnsBytes);
         taskMainText = askAns.ask;
@@ -305,11 +305,11 @@ public partial class PageGame : ContentPage
         // the right choice. With the second of three correct this sends 0, 2, 0.
         byte[] askAnsBytes = new byte[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers.Count];
         Array.Clear(askAnsBytes);
-        for(byte xy = 0; xy< AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers.Count; xy++)
+        for(byte i = 0; i< AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers.Count; i++)
         {
-            if (AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers[xy] == ansOK)
+            if (AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAns[AppThis.Task.TaskMain.task.picsVids[AppThis.Task.TaskMain.step].askAnsIndex].answers[i] == ansOK)
             {
-                askAnsBytes[xy] = (byte)(xy+1);
+                askAnsBytes[i] = (byte)(i+1);
             }
         }
         ExtDeviceAction(AppThis.Global.GlobalCommun.EnAction.Set, askAnsBytes);

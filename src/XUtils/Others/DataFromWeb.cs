@@ -46,9 +46,9 @@ namespace XUtils.Others
         /// <param name="webLinkFile">web address (directory)</param>
         /// <param name="dirDownload">download directory</param>
         /// <param name="dirTarget">extract directory</param>
-        /// <param name="deteleZipFile">delete the zip file after extraction</param>
+        /// <param name="deleteZipFile">delete the zip file after extraction</param>
         /// <returns>true if downloaded and extracted</returns>
-        public static bool DownloadZipFromWebAndExtract(string zipFileName, string webLinkFile, string dirDownload, string dirTarget, bool deteleZipFile = true)
+        public static bool DownloadZipFromWebAndExtract(string zipFileName, string webLinkFile, string dirDownload, string dirTarget, bool deleteZipFile = true)
         {
             try
             {
@@ -59,7 +59,7 @@ namespace XUtils.Others
                 // This overload creates dirTarget if needed and overwrites files already extracted
                 // there, so a package can be downloaded again.
                 ZipFile.ExtractToDirectory(Path.Combine(dirDownload, zipFileName), dirTarget, true);
-                if (deteleZipFile)
+                if (deleteZipFile)
                 {
                     // The zip is deleted only after a successful extraction; an earlier failure
                     // leaves it in dirDownload.

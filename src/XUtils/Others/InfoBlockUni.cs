@@ -32,41 +32,41 @@ namespace XUtils.Others
                 // the value left-aligned on the right.
                 gridOne.ColumnDefinitions.Add(new ColumnDefinition());
                 gridOne.ColumnDefinitions.Add(new ColumnDefinition());
-                View vv = null;
-                View vw = null;
+                View nameView = null;
+                View valueView = null;
                 foreach (var item in block.Items)
                 {
-                    vv = null;
-                    vw = null;
+                    nameView = null;
+                    valueView = null;
                     // Each item adds its own auto-height row, so RowDefinitions.Count - 1 is that
                     // item's row index.
                     gridOne.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Auto) });
                     if (item.ShowType == InfoBlockUniItem.EnShowType.Table)
                     {
-                        vv = new Label { Text = item.Name + ":", HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold, Margin = new Thickness(0, 2, 0, 2) };
-                        gridOne.Children.Add(vv);
-                        Grid.SetColumn(vv, 0); Grid.SetRow(vv, gridOne.RowDefinitions.Count - 1);
-                        vw = new Label { Text = item.Value, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(10, 2, 0, 2) };
-                        gridOne.Children.Add(vw);
-                        Grid.SetColumn(vw, 1); Grid.SetRow(vw, gridOne.RowDefinitions.Count - 1);
+                        nameView = new Label { Text = item.Name + ":", HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold, Margin = new Thickness(0, 2, 0, 2) };
+                        gridOne.Children.Add(nameView);
+                        Grid.SetColumn(nameView, 0); Grid.SetRow(nameView, gridOne.RowDefinitions.Count - 1);
+                        valueView = new Label { Text = item.Value, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(10, 2, 0, 2) };
+                        gridOne.Children.Add(valueView);
+                        Grid.SetColumn(valueView, 1); Grid.SetRow(valueView, gridOne.RowDefinitions.Count - 1);
                     }
                     // Center rows use a horizontal stack; ValueType matters only here, and Table
                     // rows always show the value as plain text.
                     if (item.ShowType == InfoBlockUniItem.EnShowType.Center)
                     {
                         var slRow = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
-                        vv = new Label { Text = item.Name + ":", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold, Margin = new Thickness(0, 2, 0, 2) };
-                        slRow.Children.Add(vv);
+                        nameView = new Label { Text = item.Name + ":", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold, Margin = new Thickness(0, 2, 0, 2) };
+                        slRow.Children.Add(nameView);
                         if (item.ValueType == InfoBlockUniItem.EnValueType.Text)
                         {
-                            vw = new Label { Text = item.Value, Margin = new Thickness(10, 2, 0, 2), HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
-                            slRow.Children.Add(vw);
+                            valueView = new Label { Text = item.Value, Margin = new Thickness(10, 2, 0, 2), HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+                            slRow.Children.Add(valueView);
                         }
                         if (item.ValueType == InfoBlockUniItem.EnValueType.Link)
                         {
                             // The link's target is the same text that is shown.
-                            vw = new XUtils.Controls.HyperlinkLabel { Text = item.Value, Url = item.Value, Margin = new Thickness(10, 2, 0, 2), HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
-                            slRow.Children.Add(vw);
+                            valueView = new XUtils.Controls.HyperlinkLabel { Text = item.Value, Url = item.Value, Margin = new Thickness(10, 2, 0, 2), HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+                            slRow.Children.Add(valueView);
                         }
                         gridOne.Children.Add(slRow);
                         // Spanning both columns centres the row across the full width.

@@ -18,18 +18,18 @@ namespace XUtils.Resources
         /// Set size from enum
         /// </summary>
         /// <param name="fontSizeEnum">enum</param>
-        /// <param name="fontSizeCustum">size if enum is custom</param>
+        /// <param name="fontSizeCustom">size if enum is custom</param>
         /// <param name="buttonHeightTimes">bttun height</param>
-        public static void SetParams(EnumTextSize fontSizeEnum, double fontSizeCustum = 0, double buttonHeightTimes = 2.2f)
+        public static void SetParams(EnumTextSize fontSizeEnum, double fontSizeCustom = 0, double buttonHeightTimes = 2.2f)
         {
             // None leaves the font size unchanged (double.MaxValue); the other members are parsed
             // into NamedSize by name.
             if (fontSizeEnum != EnumTextSize.Custom)
             {
-                fontSizeCustum = fontSizeEnum == EnumTextSize.None ? double.MaxValue : Device.GetNamedSize((NamedSize)Enum.Parse(typeof(NamedSize), fontSizeEnum.ToString()), typeof(Label));
+                fontSizeCustom = fontSizeEnum == EnumTextSize.None ? double.MaxValue : Device.GetNamedSize((NamedSize)Enum.Parse(typeof(NamedSize), fontSizeEnum.ToString()), typeof(Label));
             }
-            // For Custom, fontSizeCustum is used as given, and it defaults to 0.
-            SetParams(fontSizeCustum, buttonHeightTimes);
+            // For Custom, fontSizeCustom is used as given, and it defaults to 0.
+            SetParams(fontSizeCustom, buttonHeightTimes);
         }
         /// <summary>
         /// Set font(s) size + height button.

@@ -76,20 +76,20 @@ namespace XUtils.Setup
                 {
                     // The list is replaced, so assigning the same string twice keeps one of each.
                     this.Urls.Clear();
-                    var tmp = value.Split("||");
+                    var records = value.Split("||");
 
-                    if (tmp != null && tmp.Length > 0)
+                    if (records != null && records.Length > 0)
                     {
-                        foreach (string s in tmp)
+                        foreach (string s in records)
                         {
-                            var tmpParts = s.Split("|");
-                            if (tmpParts.Length == 3)//URL
+                            var fields = s.Split("|");
+                            if (fields.Length == 3)//URL
                             {
                                 try
                                 {
                                     // bool.Parse accepts "True" or "False" in any case; any other
                                     // text throws and only that record is skipped.
-                                    this.Urls.Add(new SetupUrlItem { Url = tmpParts[0], Name = tmpParts[1], Enable = bool.Parse(tmpParts[2]) });
+                                    this.Urls.Add(new SetupUrlItem { Url = fields[0], Name = fields[1], Enable = bool.Parse(fields[2]) });
 
                                 }
                                 catch { }
