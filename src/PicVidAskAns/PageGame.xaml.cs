@@ -239,7 +239,6 @@ public partial class PageGame : ContentPage
         }
         if (askAns.answers.Count > 0)
         {
-            int index = 0;
             for (int i = 0; i < askAns.answers.Count; i++)
             {
                 gAnswers.ColumnDefinitions.Add(new ColumnDefinition());
@@ -250,7 +249,7 @@ public partial class PageGame : ContentPage
                 Border border = new Border
                 {
                     Content = l,
-                    BackgroundColor = colors[index++],
+                    BackgroundColor = colors[i],
                     Margin = new(1),
                     StrokeThickness = 5,
                     Stroke = Colors.Transparent
